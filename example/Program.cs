@@ -17,6 +17,7 @@ while ((line = Console.ReadLine()) != null)
     string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
     double[] numbers = words.Skip(1).Select(word => double.TryParse(word, out double number) ? number : double.NaN).ToArray();
     bool readable = numbers.All(number => !double.IsNaN(number));
+    int year = page.dlYear.Items.FindIndex(item => words.Length == 2 && ((ComboBoxItem)item).Content.ToString() == words[1]);
     switch (words.FirstOrDefault())
     {
         case "click" when readable && numbers.Length == 2:
@@ -34,8 +35,8 @@ while ((line = Console.ReadLine()) != null)
         case "scroll" when readable && numbers.Length == 1:
             app.Scroll(page.ctlScrollBar, numbers[0]);
             break;
-        case "year" when words.Length == 2 && page.dlYear.Items.Any(item => ((ComboBoxItem)item).Content.ToString() == words[1]):
-            app.Select(page.dlYear, page.dlYear.Items.FindIndex(item => ((ComboBoxItem)item).Content.ToString() == words[1]));
+        case "year" when year >= 0:
+            app.Select(page.dlYear, year);
             break;
         default:
             Console.WriteLine("unreadable: " + line);

@@ -98,7 +98,7 @@ namespace System.Windows
 
         // The plug-in's side.
 
-        /// <summary>The plug-in has loaded the application: raises Startup.</summary>
+        /// <summary>The plug-in has loaded the application, with no element holding the mouse: raises Startup.</summary>
         public void Start()
         {
             UIElement.Captured = null;
