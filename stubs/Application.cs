@@ -127,7 +127,7 @@ namespace System.Windows
             });
         }
 
-        /// <summary>A handler's exception goes to UnhandledException; the work given to the dispatcher runs after the input.</summary>
+        /// <summary>A handler's exception goes to UnhandledException; the work given to the dispatcher, then a layout pass, run after the input.</summary>
         private void Deliver(Action input)
         {
             try
@@ -143,6 +143,7 @@ namespace System.Windows
             finally
             {
                 Deployment.Current.Dispatcher.RunQueued();
+                RootVisual?.Arrange();
             }
         }
     }

@@ -49,6 +49,13 @@ namespace System.Windows
 
         public void UpdateLayout() { }
 
+        /// <summary>The layout pass: the element and its children take their sizes.</summary>
+        internal void Arrange()
+        {
+            if (this is FrameworkElement element) element.LaidOut = true;
+            foreach (UIElement child in VisualChildren()) child.Arrange();
+        }
+
         internal virtual IEnumerable<UIElement> VisualChildren() { return Enumerable.Empty<UIElement>(); }
 
         /// <summary>The sum of Canvas.Left and Canvas.Top up the parents.</summary>
@@ -76,8 +83,10 @@ namespace System.Windows
         public string Name { get; set; }
         public double Width { get; set; } = double.NaN;
         public double Height { get; set; } = double.NaN;
-        public double ActualWidth { get { return Width; } }
-        public double ActualHeight { get { return Height; } }
+        /// <summary>0 until a layout pass has reached the element, as in Silverlight.</summary>
+        public double ActualWidth { get { return LaidOut && !double.IsNaN(Width) ? Width : 0; } }
+        public double ActualHeight { get { return LaidOut && !double.IsNaN(Height) ? Height : 0; } }
+        internal bool LaidOut;
         public DependencyObject Parent { get; internal set; }
 
         /// <summary>Finds the named element in the tree that this element belongs to.</summary>

@@ -53,6 +53,8 @@ public class PlannerTests
         Assert.Equal(Colors.Gray, ((SolidColorBrush)months[0]._03.DayCanvas.Background).Color);
         Assert.Equal(Colors.Gray, ((SolidColorBrush)months[0]._04.DayCanvas.Background).Color);
         Assert.Null(months[0]._05.DayCanvas.Background);
+        Assert.Equal(366, page.ToolBar.Children.OfType<VerticalGridLine>().Count());
+        Assert.Equal(9, page.ToolBar.Children.OfType<HorizontalGridLine>().Count());
 
         Assert.Equal(2, Boxes().Length);
         DateBox first = BoxOn(3, 10);
@@ -89,6 +91,7 @@ public class PlannerTests
         Drag(300, 200, 200, 200);
         Assert.Equal(-100, ToolBarLeft());
         Assert.Equal(100, page.ctlScrollBar.Value);
+        Assert.Equal(2, Boxes().Length);
 
         Drag(200, 200, 400, 200);
         Assert.Equal(-100, ToolBarLeft());

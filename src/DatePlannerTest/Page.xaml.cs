@@ -143,12 +143,12 @@ namespace DatePlannerTest
         private void DisplayGridlines()
         {
             //Vertical Gridlines
-            for (int i = 24; i < (int)ToolBar.ActualWidth + 1; i = i + 24)
+            for (int i = 24; i < (int)ToolBar.Width + 1; i = i + 24)
             {
                 DisplayVerticleGridLine(i);
             }
 
-            for (int i = 43; i < (int)ToolBar.ActualHeight; i = i + 24)
+            for (int i = 43; i < (int)ToolBar.Height; i = i + 24)
             {
                 DisplayHorizontalGridLine(i);
             }
@@ -349,6 +349,7 @@ namespace DatePlannerTest
             }
             ToolBar.CaptureMouse();
             StartingDragPoint = e.GetPosition(ToolBar);
+            StartingCanvasDragPoint = GetMousePosition(ToolBar, e);
             ToolBar.MouseMove += new MouseEventHandler(objFrameworkElement_MouseMove);
             ToolBar.MouseLeftButtonUp += new MouseButtonEventHandler(objFrameworkElement_MouseLeftButtonUp);
         }
@@ -366,7 +367,7 @@ namespace DatePlannerTest
             Point EndingDragPoint = e.GetPosition(objFrameworkElement);
             if (objResizingDateBox == null)
             {
-                if (CheckTolerance(StartingDragPoint, EndingDragPoint))
+                if (CheckTolerance(StartingCanvasDragPoint, GetMousePosition(ToolBar, e)))
                 {
                     Point mouseDownPoint = BoxClicked(EndingDragPoint);
                     InsertBox(mouseDownPoint, 0);
