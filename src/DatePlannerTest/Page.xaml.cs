@@ -145,7 +145,7 @@ namespace DatePlannerTest
             //Vertical Gridlines
             for (int i = 24; i < (int)ToolBar.Width + 1; i = i + 24)
             {
-                DisplayVerticleGridLine(i);
+                DisplayVerticalGridLine(i);
             }
 
             for (int i = 43; i < (int)ToolBar.Height; i = i + 24)
@@ -157,12 +157,12 @@ namespace DatePlannerTest
         /// <summary>
         /// add each control
         /// </summary>
-        private void DisplayVerticleGridLine(double i)
+        private void DisplayVerticalGridLine(double i)
         {
-            DatePlannerTest.VerticalGridLine ctlVerticleGridLine = new DatePlannerTest.VerticalGridLine();
-            ctlVerticleGridLine.SetValue(Canvas.LeftProperty, (double)i);
-            ctlVerticleGridLine.SetValue(Canvas.TopProperty, 43d);
-            ToolBar.Children.Add(ctlVerticleGridLine);
+            DatePlannerTest.VerticalGridLine ctlVerticalGridLine = new DatePlannerTest.VerticalGridLine();
+            ctlVerticalGridLine.SetValue(Canvas.LeftProperty, (double)i);
+            ctlVerticalGridLine.SetValue(Canvas.TopProperty, 43d);
+            ToolBar.Children.Add(ctlVerticalGridLine);
         }
 
         /// <summary>
@@ -350,19 +350,19 @@ namespace DatePlannerTest
             ToolBar.CaptureMouse();
             StartingDragPoint = e.GetPosition(ToolBar);
             StartingCanvasDragPoint = GetMousePosition(ToolBar, e);
-            ToolBar.MouseMove += new MouseEventHandler(objFrameworkElement_MouseMove);
-            ToolBar.MouseLeftButtonUp += new MouseButtonEventHandler(objFrameworkElement_MouseLeftButtonUp);
+            ToolBar.MouseMove += new MouseEventHandler(ToolBar_MouseMove);
+            ToolBar.MouseLeftButtonUp += new MouseButtonEventHandler(ToolBar_MouseLeftButtonUp);
         }
 
         /// <summary>
         /// Left mouse is released
         /// </summary>
-        void objFrameworkElement_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        void ToolBar_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             FrameworkElement objFrameworkElement = ToolBar;
             objFrameworkElement.ReleaseMouseCapture();
-            objFrameworkElement.MouseMove -= new MouseEventHandler(objFrameworkElement_MouseMove);
-            objFrameworkElement.MouseLeftButtonUp -= new MouseButtonEventHandler(objFrameworkElement_MouseLeftButtonUp);
+            objFrameworkElement.MouseMove -= new MouseEventHandler(ToolBar_MouseMove);
+            objFrameworkElement.MouseLeftButtonUp -= new MouseButtonEventHandler(ToolBar_MouseLeftButtonUp);
 
             Point EndingDragPoint = e.GetPosition(objFrameworkElement);
             if (objResizingDateBox == null)
@@ -382,7 +382,7 @@ namespace DatePlannerTest
         /// <summary>
         /// Move the toolbar or resize a date box
         /// </summary>
-        void objFrameworkElement_MouseMove(object sender, MouseEventArgs e)
+        void ToolBar_MouseMove(object sender, MouseEventArgs e)
         {
             Point CanvasPoint = GetMousePosition(ToolBar, e);
             if (objResizingDateBox == null)
@@ -392,8 +392,8 @@ namespace DatePlannerTest
             else
             {
                 string strResizeDirection = "";
-                double First = CanvasPoint.X - StartingCanvasDragPoint.X;
-                if (First > 0)
+                double DragDistanceX = CanvasPoint.X - StartingCanvasDragPoint.X;
+                if (DragDistanceX > 0)
                 {
                     strResizeDirection = "Right";
                 }
@@ -419,14 +419,14 @@ namespace DatePlannerTest
         /// <summary>
         /// Move the toolbar left and right
         /// </summary>
-        private void UpdateToolBarPosition(Point Point)
+        private void UpdateToolBarPosition(Point CanvasPoint)
         {
-            double First = Point.X - StartingDragPoint.X;
-            if (First < 0 & First > -8234)
+            double DragDistanceX = CanvasPoint.X - StartingDragPoint.X;
+            if (DragDistanceX < 0 & DragDistanceX > -8234)
             {
                 //Get Position
-                Canvas.SetLeft(ToolBar, Point.X - StartingDragPoint.X);
-                ctlScrollBar.Value = First * -1;
+                Canvas.SetLeft(ToolBar, CanvasPoint.X - StartingDragPoint.X);
+                ctlScrollBar.Value = DragDistanceX * -1;
             }
         }
 
@@ -567,27 +567,27 @@ namespace DatePlannerTest
         }
 
         /// <summary>
-        /// Find out which x and why point was clicked
+        /// Find out which x and y point was clicked
         /// </summary>
         private Point BoxClicked(Point ptStartingPoint)
         {
-            Point CalTest = new Point();
+            Point ptCell = new Point();
             if (ptStartingPoint.X > 24)
             {
-                CalTest.X = Convert.ToInt32(Math.Floor(ptStartingPoint.X / 24)) + 1;
+                ptCell.X = Convert.ToInt32(Math.Floor(ptStartingPoint.X / 24)) + 1;
             }
             else
             {
-                CalTest.X = 1;
+                ptCell.X = 1;
             } if (ptStartingPoint.Y > 24)
             {
-                CalTest.Y = Convert.ToInt32(Math.Floor(ptStartingPoint.Y / 24)) + 1;
+                ptCell.Y = Convert.ToInt32(Math.Floor(ptStartingPoint.Y / 24)) + 1;
             }
             else
             {
-                CalTest.Y = 1;
+                ptCell.Y = 1;
             }
-            return CalTest;
+            return ptCell;
         }
 
         /// <summary>
@@ -599,11 +599,11 @@ namespace DatePlannerTest
             double intTolerance = 2;
             double BoxStartDragLeft = StartingDragPoint.X - intTolerance;
             double BoxStartDragRight = StartingDragPoint.X + intTolerance;
-            double BoxEndDragLeft = StartingDragPoint.Y - intTolerance;
-            double BoxEndDragRight = StartingDragPoint.Y + intTolerance;
+            double BoxStartDragTop = StartingDragPoint.Y - intTolerance;
+            double BoxStartDragBottom = StartingDragPoint.Y + intTolerance;
             if (EndingDragPoint.X > BoxStartDragLeft & EndingDragPoint.X < BoxStartDragRight)
             {
-                if (EndingDragPoint.Y > BoxEndDragLeft & EndingDragPoint.Y < BoxEndDragRight)
+                if (EndingDragPoint.Y > BoxStartDragTop & EndingDragPoint.Y < BoxStartDragBottom)
                 {
                     blnSuccess = true;
                 }
@@ -618,8 +618,8 @@ namespace DatePlannerTest
         {
             FrameworkElement objFrameworkElement = ToolBar;
             objFrameworkElement.ReleaseMouseCapture();
-            objFrameworkElement.MouseMove -= new MouseEventHandler(objFrameworkElement_MouseMove);
-            objFrameworkElement.MouseLeftButtonUp -= new MouseButtonEventHandler(objFrameworkElement_MouseLeftButtonUp);
+            objFrameworkElement.MouseMove -= new MouseEventHandler(ToolBar_MouseMove);
+            objFrameworkElement.MouseLeftButtonUp -= new MouseButtonEventHandler(ToolBar_MouseLeftButtonUp);
             objResizingDateBox = null;
         }
 
