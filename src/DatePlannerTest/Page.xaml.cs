@@ -77,14 +77,12 @@ namespace DatePlannerTest
         /// </summary>
         private void LoadEventsForYear()
         {
-            List<DateBox> colDateBoxYears = colDateBoxAllYears.Where(x => x.DayBoxStart.Year == Convert.ToInt32(GetSelectedYear())).AsEnumerable().Cast<DateBox>().ToList<DateBox>();
+            List<DateBox> colDateBoxYears = colDateBoxAllYears.Where(x => x.DayBoxStart.Year == Convert.ToInt32(GetSelectedYear())).ToList<DateBox>();
             foreach (DateBox objDateBox in colDateBoxYears)
             {
                 TimeSpan days = objDateBox.DayBoxStop - objDateBox.DayBoxStart;
                 int intDays = days.Days;
-                double intDaysInterval = Convert.ToDouble(objDateBox.BoxRow);
-                double intDaysInterval2 = Convert.ToDouble(objDateBox.DayBoxStart.DayOfYear);
-                Point objPoint = new Point(intDaysInterval2, intDaysInterval);
+                Point objPoint = new Point(objDateBox.DayBoxStart.DayOfYear, objDateBox.BoxRow);
                 InsertBox(objPoint, intDays);
             }
         }
@@ -160,7 +158,7 @@ namespace DatePlannerTest
         private void DisplayVerticalGridLine(double i)
         {
             DatePlannerTest.VerticalGridLine ctlVerticalGridLine = new DatePlannerTest.VerticalGridLine();
-            ctlVerticalGridLine.SetValue(Canvas.LeftProperty, (double)i);
+            ctlVerticalGridLine.SetValue(Canvas.LeftProperty, i);
             ctlVerticalGridLine.SetValue(Canvas.TopProperty, 43d);
             ToolBar.Children.Add(ctlVerticalGridLine);
         }
@@ -172,7 +170,7 @@ namespace DatePlannerTest
         {
             DatePlannerTest.HorizontalGridLine ctlHorizontalGridLine = new DatePlannerTest.HorizontalGridLine();
             ctlHorizontalGridLine.SetValue(Canvas.LeftProperty, 1d);
-            ctlHorizontalGridLine.SetValue(Canvas.TopProperty, (double)i);
+            ctlHorizontalGridLine.SetValue(Canvas.TopProperty, i);
             ToolBar.Children.Add(ctlHorizontalGridLine);
         }
 
@@ -324,7 +322,7 @@ namespace DatePlannerTest
             {
                 if (hitResults.Contains(objDateBox))
                 {
-                    Point relativeSourcePoint = e.GetPosition((System.Windows.UIElement)objDateBox);
+                    Point relativeSourcePoint = e.GetPosition(objDateBox);
                     TimeSpan days = objDateBox.DayBoxStop - objDateBox.DayBoxStart;
                     if (relativeSourcePoint.X <= 2 || relativeSourcePoint.X >= ((days.Days + 1) * 24) - 2)
                     {
@@ -359,12 +357,11 @@ namespace DatePlannerTest
         /// </summary>
         void ToolBar_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            FrameworkElement objFrameworkElement = ToolBar;
-            objFrameworkElement.ReleaseMouseCapture();
-            objFrameworkElement.MouseMove -= new MouseEventHandler(ToolBar_MouseMove);
-            objFrameworkElement.MouseLeftButtonUp -= new MouseButtonEventHandler(ToolBar_MouseLeftButtonUp);
+            ToolBar.ReleaseMouseCapture();
+            ToolBar.MouseMove -= new MouseEventHandler(ToolBar_MouseMove);
+            ToolBar.MouseLeftButtonUp -= new MouseButtonEventHandler(ToolBar_MouseLeftButtonUp);
 
-            Point EndingDragPoint = e.GetPosition(objFrameworkElement);
+            Point EndingDragPoint = e.GetPosition(ToolBar);
             if (objResizingDateBox == null)
             {
                 if (CheckTolerance(StartingCanvasDragPoint, GetMousePosition(ToolBar, e)))
@@ -515,7 +512,7 @@ namespace DatePlannerTest
                     {
                         --intDays;
                         intShiftValueToolBar = 24;
-                        objResizingDateBox.DayBoxStart = objResizingDateBox.DayBoxStart.AddDays(Convert.ToDouble(1));
+                        objResizingDateBox.DayBoxStart = objResizingDateBox.DayBoxStart.AddDays(1);
                         objResizingDateBox.BoxSize = ((intDays) * 24) + 24;
                         double intSetLeft = Convert.ToDouble(objResizingDateBox.ReadLocalValue(Canvas.LeftProperty));
                         Canvas.SetLeft(objResizingDateBox, intSetLeft + intShiftValueToolBar);
@@ -540,11 +537,9 @@ namespace DatePlannerTest
         /// </summary>
         private static Point GetMousePosition(object sender, MouseEventArgs e)
         {
-            Point CanvasPoint = new Point();
             FrameworkElement element = (FrameworkElement)sender;
             Canvas objCanvas = (Canvas)element.Parent;
-            CanvasPoint = e.GetPosition(objCanvas);
-            return CanvasPoint;
+            return e.GetPosition(objCanvas);
         }
 
         /// <summary>
@@ -579,7 +574,8 @@ namespace DatePlannerTest
             else
             {
                 ptCell.X = 1;
-            } if (ptStartingPoint.Y > 24)
+            }
+            if (ptStartingPoint.Y > 24)
             {
                 ptCell.Y = Convert.ToInt32(Math.Floor(ptStartingPoint.Y / 24)) + 1;
             }
@@ -616,10 +612,9 @@ namespace DatePlannerTest
         /// </summary>
         private void StopMouseDrag()
         {
-            FrameworkElement objFrameworkElement = ToolBar;
-            objFrameworkElement.ReleaseMouseCapture();
-            objFrameworkElement.MouseMove -= new MouseEventHandler(ToolBar_MouseMove);
-            objFrameworkElement.MouseLeftButtonUp -= new MouseButtonEventHandler(ToolBar_MouseLeftButtonUp);
+            ToolBar.ReleaseMouseCapture();
+            ToolBar.MouseMove -= new MouseEventHandler(ToolBar_MouseMove);
+            ToolBar.MouseLeftButtonUp -= new MouseButtonEventHandler(ToolBar_MouseLeftButtonUp);
             objResizingDateBox = null;
         }
 
@@ -628,8 +623,7 @@ namespace DatePlannerTest
         /// </summary>
         private void ctlScrollBar_Scroll(object sender, System.Windows.Controls.Primitives.ScrollEventArgs e)
         {
-            Point Point = new Point(e.NewValue, 0);
-            Canvas.SetLeft(ToolBar, Point.X * -1);
+            Canvas.SetLeft(ToolBar, e.NewValue * -1);
         }
 
         /// <summary>
@@ -640,7 +634,7 @@ namespace DatePlannerTest
             if (colDateBoxAllYears != null)
             {
                 //Get the boxes we are going to keep, from all years
-                List<DateBox> colDateBoxesKeep = colDateBoxAllYears.Where(x => x.DayBoxStart.Year != dtCurrentYear.Year).AsEnumerable().Cast<DateBox>().ToList<DateBox>();
+                List<DateBox> colDateBoxesKeep = colDateBoxAllYears.Where(x => x.DayBoxStart.Year != dtCurrentYear.Year).ToList<DateBox>();
 
                 //Get the boxes from the current year
                 List<DateBox> colDateBoxYears = ToolBar.Children.AsEnumerable<System.Windows.UIElement>().Where(x => x.GetType().Name == "DateBox").Cast<DateBox>().ToList<DateBox>();
@@ -649,15 +643,13 @@ namespace DatePlannerTest
                 colDateBoxAllYears = new List<DateBox>();
                 foreach (DateBox objDateBox in colDateBoxesKeep)
                 {
-                    DateBox objDateBoxNew = objDateBox;
-                    colDateBoxAllYears.Add(objDateBoxNew);
+                    colDateBoxAllYears.Add(objDateBox);
                 }
 
                 //Add the current year
                 foreach (DateBox objDateBox in colDateBoxYears)
                 {
-                    DateBox objDateBoxNew = objDateBox;
-                    colDateBoxAllYears.Add(objDateBoxNew);
+                    colDateBoxAllYears.Add(objDateBox);
                 }
 
                 dtCurrentYear = new DateTime(Convert.ToInt32(GetSelectedYear()), 1, 1);
