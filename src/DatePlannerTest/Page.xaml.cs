@@ -434,18 +434,18 @@ namespace DatePlannerTest
         {
             TimeSpan days = objResizingDateBox.DayBoxStop - objResizingDateBox.DayBoxStart;
             int intDays = days.Days;
-            double intShiftValueToolBar = 0;
+            double dblShiftValueToolBar = 0;
             if (strDirection == "Right")
             {
                 intDays++;
-                intShiftValueToolBar = 24;
+                dblShiftValueToolBar = 24;
             }
             else
             {
                 if (intDays > 0)
                 {
                     --intDays;
-                    intShiftValueToolBar = -24;
+                    dblShiftValueToolBar = -24;
                 }
             }
             if (DateBoxPresent(objResizingDateBox, objResizingDateBox.DayBoxStart.AddDays(intDays), objResizingDateBox.BoxRow, "DateStart") == false)
@@ -453,14 +453,14 @@ namespace DatePlannerTest
                 objResizingDateBox.DayBoxStop = objResizingDateBox.DayBoxStart.AddDays(intDays);
                 objResizingDateBox.BoxSize = ((intDays) * 24) + 24;
                 //Move the toolbar & scrollbar value
-                double intSetLeft = Convert.ToDouble(ToolBar.ReadLocalValue(Canvas.LeftProperty));
-                if (intSetLeft <= 0 & intSetLeft > -8234)
+                double dblSetLeft = Convert.ToDouble(ToolBar.ReadLocalValue(Canvas.LeftProperty));
+                if (dblSetLeft <= 0 & dblSetLeft > -8234)
                 {
                     //Get Position
-                    Canvas.SetLeft(ToolBar, intSetLeft - intShiftValueToolBar);
-                    ctlScrollBar.Value = intSetLeft * -1;
+                    Canvas.SetLeft(ToolBar, dblSetLeft - dblShiftValueToolBar);
+                    ctlScrollBar.Value = dblSetLeft * -1;
                 }
-                if (intSetLeft > 0)
+                if (dblSetLeft > 0)
                 {
                     Canvas.SetLeft(ToolBar, 0);
                     ctlScrollBar.Value = 0;
@@ -478,27 +478,27 @@ namespace DatePlannerTest
             DateTime YearStartDate = new DateTime(Convert.ToInt32(GetSelectedYear()), 1, 1);
             TimeSpan days = objResizingDateBox.DayBoxStop - objResizingDateBox.DayBoxStart;
             int intDays = days.Days;
-            double intShiftValueToolBar = 0;
+            double dblShiftValueToolBar = 0;
             if (strDirection == "Left")
             {
                 if (YearStartDate < objResizingDateBox.DayBoxStart)
                 {
                     intDays++;
-                    intShiftValueToolBar = -24;
+                    dblShiftValueToolBar = -24;
                     if (DateBoxPresent(objResizingDateBox, objResizingDateBox.DayBoxStart.AddDays(-1), objResizingDateBox.BoxRow, "DateStop") == false)
                     {
                         objResizingDateBox.DayBoxStart = objResizingDateBox.DayBoxStart.AddDays(-1);
                         objResizingDateBox.BoxSize = ((intDays) * 24) + 24;
-                        double intSetLeft = Convert.ToDouble(objResizingDateBox.ReadLocalValue(Canvas.LeftProperty));
-                        Canvas.SetLeft(objResizingDateBox, intSetLeft + intShiftValueToolBar);
+                        double dblSetLeft = Convert.ToDouble(objResizingDateBox.ReadLocalValue(Canvas.LeftProperty));
+                        Canvas.SetLeft(objResizingDateBox, dblSetLeft + dblShiftValueToolBar);
 
                         //Move the toolbar & scrollbar value
-                        double intSetLeftToolBar = Convert.ToDouble(ToolBar.ReadLocalValue(Canvas.LeftProperty));
-                        if (intSetLeftToolBar <= 0 & intSetLeftToolBar > -8234)
+                        double dblSetLeftToolBar = Convert.ToDouble(ToolBar.ReadLocalValue(Canvas.LeftProperty));
+                        if (dblSetLeftToolBar <= 0 & dblSetLeftToolBar > -8234)
                         {
                             //Get Position
-                            Canvas.SetLeft(ToolBar, intSetLeftToolBar - intShiftValueToolBar);
-                            ctlScrollBar.Value = intSetLeftToolBar * -1;
+                            Canvas.SetLeft(ToolBar, dblSetLeftToolBar - dblShiftValueToolBar);
+                            ctlScrollBar.Value = dblSetLeftToolBar * -1;
                         }
                     }
                 }
@@ -511,19 +511,19 @@ namespace DatePlannerTest
                     if (intDays > 0)
                     {
                         --intDays;
-                        intShiftValueToolBar = 24;
+                        dblShiftValueToolBar = 24;
                         objResizingDateBox.DayBoxStart = objResizingDateBox.DayBoxStart.AddDays(1);
                         objResizingDateBox.BoxSize = ((intDays) * 24) + 24;
-                        double intSetLeft = Convert.ToDouble(objResizingDateBox.ReadLocalValue(Canvas.LeftProperty));
-                        Canvas.SetLeft(objResizingDateBox, intSetLeft + intShiftValueToolBar);
+                        double dblSetLeft = Convert.ToDouble(objResizingDateBox.ReadLocalValue(Canvas.LeftProperty));
+                        Canvas.SetLeft(objResizingDateBox, dblSetLeft + dblShiftValueToolBar);
 
                         //Move the toolbar & scrollbar value
-                        double intSetLeftToolBar = Convert.ToDouble(ToolBar.ReadLocalValue(Canvas.LeftProperty));
-                        if (intSetLeftToolBar <= 0 & intSetLeftToolBar > -8234)
+                        double dblSetLeftToolBar = Convert.ToDouble(ToolBar.ReadLocalValue(Canvas.LeftProperty));
+                        if (dblSetLeftToolBar <= 0 & dblSetLeftToolBar > -8234)
                         {
                             //Get Position
-                            Canvas.SetLeft(ToolBar, intSetLeftToolBar - intShiftValueToolBar);
-                            ctlScrollBar.Value = intSetLeftToolBar * -1;
+                            Canvas.SetLeft(ToolBar, dblSetLeftToolBar - dblShiftValueToolBar);
+                            ctlScrollBar.Value = dblSetLeftToolBar * -1;
                         }
                     }
                 }
@@ -592,11 +592,11 @@ namespace DatePlannerTest
         private bool CheckTolerance(Point StartingDragPoint, Point EndingDragPoint)
         {
             bool blnSuccess = false;
-            double intTolerance = 2;
-            double BoxStartDragLeft = StartingDragPoint.X - intTolerance;
-            double BoxStartDragRight = StartingDragPoint.X + intTolerance;
-            double BoxStartDragTop = StartingDragPoint.Y - intTolerance;
-            double BoxStartDragBottom = StartingDragPoint.Y + intTolerance;
+            double dblTolerance = 2;
+            double BoxStartDragLeft = StartingDragPoint.X - dblTolerance;
+            double BoxStartDragRight = StartingDragPoint.X + dblTolerance;
+            double BoxStartDragTop = StartingDragPoint.Y - dblTolerance;
+            double BoxStartDragBottom = StartingDragPoint.Y + dblTolerance;
             if (EndingDragPoint.X > BoxStartDragLeft & EndingDragPoint.X < BoxStartDragRight)
             {
                 if (EndingDragPoint.Y > BoxStartDragTop & EndingDragPoint.Y < BoxStartDragBottom)
